@@ -151,7 +151,7 @@ public class GameController : MonoBehaviour {
             StartGame();
         }else
         {
-            StartGame();
+            loadingwait();
         }
 
         PlayerPrefs.SetInt("Enemykilled", 0);
