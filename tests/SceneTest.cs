@@ -1,0 +1,26 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The engine is static, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from a fresh install and opens a scene as the example builds it.
+/// </summary>
+public abstract class SceneTest {
+
+    protected SceneTest()
+    {
+        PlayerPrefs.DeleteAll();
+        Time.timeScale = 1;
+        Engine.QuitCalled = false;
+    }
+
+    protected static GameObject Find(string name) => Engine.Objects.First(o => o.name == name);
+
+    protected static string Text(string name) => Find(name).GetComponent<Text>().text;
+
+    protected static bool Shown(string name) => Find(name).activeInHierarchy;
+}
