@@ -14,8 +14,8 @@ public static class Scenes {
     public static void Open(string scene)
     {
         Engine.Scenes = new (string, System.Action)[] { ("Main Menu", MainMenu), ("Game Play", GamePlay), ("Intro", () => { }) };
-        Engine.Load(scene);
-        do { Engine.Frame(); } while (Engine.Loaded);
+        Engine.Open(scene);
+        Engine.Frame();
     }
 
     public static void MainMenu()

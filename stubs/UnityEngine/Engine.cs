@@ -90,17 +90,29 @@ namespace UnityEngine {
             }
             destroying.Clear();
             Loaded = pending >= 0;
-            if (Loaded)
-            {
-                Objects.ForEach(o => o.destroyed = true);
-                Objects.Clear();
-                invokes.Clear();
-                awoken.Clear();
-                started.Clear();
-                Application.loadedLevel = pending;
-                pending = -1;
-                Scenes[Application.loadedLevel].build();
-            }
+            if (Loaded) { Build(); }
+        }
+
+        /// <summary>
+        /// Loads the scene at once, as the engine does with its first scene.
+        /// </summary>
+        public static void Open(string scene)
+        {
+            Load(scene);
+            Build();
+        }
+
+        // Every object of the old scene is dropped with its pending Invokes, then the new scene is built.
+        static void Build()
+        {
+            Objects.ForEach(o => o.destroyed = true);
+            Objects.Clear();
+            invokes.Clear();
+            awoken.Clear();
+            started.Clear();
+            Application.loadedLevel = pending;
+            pending = -1;
+            Scenes[Application.loadedLevel].build();
         }
 
         static void Drop(GameObject obj)
