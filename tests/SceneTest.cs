@@ -18,9 +18,30 @@ public abstract class SceneTest {
         Engine.QuitCalled = false;
     }
 
+    protected static Service Ad => Camera.main.GetComponent<Service>();
+
     protected static GameObject Find(string name) => Engine.Objects.First(o => o.name == name);
 
     protected static string Text(string name) => Find(name).GetComponent<Text>().text;
 
     protected static bool Shown(string name) => Find(name).activeInHierarchy;
+
+    protected static int Saved(string key) => PlayerPrefs.GetInt(key);
+
+    // A scene load ends its frame; the next frame starts the new scene.
+    protected static void LoadFrames()
+    {
+        Engine.Frame();
+        Engine.Frame();
+    }
+
+    protected static string Printed(System.Action action)
+    {
+        System.IO.TextWriter console = System.Console.Out;
+        System.IO.StringWriter output = new System.IO.StringWriter();
+        System.Console.SetOut(output);
+        action();
+        System.Console.SetOut(console);
+        return output.ToString();
+    }
 }
