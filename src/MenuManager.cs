@@ -427,7 +427,11 @@ public class MenuManager : MonoBehaviour {
     /// </summary>
     public void Back()
     {
-        if (Panels[0].activeInHierarchy)
+        if (Panels[3].activeInHierarchy)
+        {
+            ExitNo();
+        }
+        else if (Panels[0].activeInHierarchy)
         {
             Exit();
         }
@@ -442,10 +446,6 @@ public class MenuManager : MonoBehaviour {
             Panels[2].SetActive(false);
             Panels[1].SetActive(true);
             Weapons.SetActive(true);
-        }
-        else if (Panels[3].activeInHierarchy)
-        {
-            ExitNo();
         }
     }
 
