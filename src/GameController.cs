@@ -195,9 +195,9 @@ public class GameController : MonoBehaviour {
 
     void Update()
     {
-        // compbool makes the completion run once even though Update keeps seeing the same kill
-        // count.
-        if (Enemieskilled == levelselected + 1 && compbool == false)
+        // The count may pass the target when two enemies die in one frame; compbool makes the
+        // completion run once even though Update keeps seeing the count.
+        if (Enemieskilled >= levelselected + 1 && compbool == false)
         {
             Invoke("Complete", 3f);
             compbool = true;
