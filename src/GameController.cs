@@ -235,7 +235,7 @@ public class GameController : MonoBehaviour {
     }
 
     /// <summary>
-    /// randomno stays 0 in the shown code, so only the first spawner group is enabled.
+    /// randomno stays 0, so only the first spawner group is enabled.
     /// </summary>
     void Spawnenemy()
     {
